@@ -75,7 +75,7 @@ public class GamePlay : MonoBehaviour
         }
 
         // Applied after LevelLoader has set the base time, so the order here matters. Difficulty 1
-        // triples the time, 2 leaves it unchanged, and 3 doubles it. Any other value keeps the
+        // triples the time, 2 doubles it, and 3 leaves it unchanged. Any other value keeps the
         // base time.
         if (PlayerPrefs.GetInt("DifficultyLevel") == 1)
         {
@@ -83,11 +83,11 @@ public class GamePlay : MonoBehaviour
         }
         if (PlayerPrefs.GetInt("DifficultyLevel") == 2)
         {
-            time = time * 1;
+            time = time * 2;
         }
         if (PlayerPrefs.GetInt("DifficultyLevel") == 3)
         {
-            time = time * 2;
+            time = time * 1;
         }
 
 
@@ -703,7 +703,7 @@ public class GamePlay : MonoBehaviour
     /// <summary>
     /// Shows damage as a percentage of a per-difficulty crash budget, driven by j, the count of
     /// Blockers hits. Easy steps 15% per hit and fails at 7 or more. Medium steps 20% and fails at
-    /// exactly 5. Hard steps 30% and fails at 3 or more. An unknown difficulty shows nothing.
+    /// 5 or more. Hard steps 30% and fails at 3 or more. An unknown difficulty shows nothing.
     /// </summary>
     void DamageCollector()
     {
@@ -784,9 +784,7 @@ public class GamePlay : MonoBehaviour
             {
                 DamageText.text = "Damage: 80%";
             }
-            // Only exactly five hits fail here. From the sixth hit on, only the j >= 3 branch
-            // matches and the label shows 60%.
-            if (j == 5)
+            if (j >= 5)
             {
                 DamageText.text = "Damage: 100%";
                 Time.timeScale = 0.00001f;
@@ -853,17 +851,17 @@ public class GamePlay : MonoBehaviour
     }
 
     /// <summary>
-    /// Advances the stored unlock value by one, but only when the stored "level" plus one equals
+    /// Advances the stored unlock value by one, but only when the level played ("Level_num") equals
     /// the current value. That condition stops replaying an older level from unlocking further. The
-    /// value is capped below 61. Unset keys read as 1 and 0, so a fresh install advances from 1 to
+    /// value is capped below 61. An unset value reads as 1, so a fresh install advances from 1 to
     /// 2 after the first level.
     /// </summary>
     void UnlockLevels()
     {
         Debug.Log("aflahfa");
-        int levelnum = PlayerPrefs.GetInt("levelnum", 1);
+        int levelnum = PlayerPrefs.GetInt("levelNum", 1);
 
-        if (levelnum<61 && PlayerPrefs.GetInt("level") + 1 == levelnum)
+        if (levelnum<61 && PlayerPrefs.GetInt("Level_num") == levelnum)
 
         {
             levelnum = levelnum + 1;

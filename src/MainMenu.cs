@@ -294,7 +294,8 @@ public class MainMenu : MonoBehaviour {
 
 	public void  OnExit()
 	{
-		
+		MainMenuPanel.SetActive (false);
+		QuitPanel.SetActive (true);
     }
     public void OnYes()
     {

@@ -26,7 +26,7 @@ public class MaleMoveAndSit : MonoBehaviour {
 			transform.position = Vector3.MoveTowards (transform.position, target.position, step);
 		}
 	}
-	void OnCollisionEnter(Collider Other)
+	void OnCollisionEnter(Collision Other)
 	{
 		if(Other.gameObject.CompareTag("Bus"))
 		{
