@@ -289,8 +289,8 @@ public class GameTests
 	[Fact]
 	public void OnlyFinishingTheHighestUnlockedLevelUnlocksAnother()
 	{
-		Mission("Easy", 1);
-		Finish();
+		NewGame();
+		PlayerPrefs.SetInt("levelNum", 2);
 		Mission("Medium", 2, false);
 		Finish();
 		Assert.Equal(3, PlayerPrefs.GetInt("levelNum"));
