@@ -124,26 +124,19 @@ public static class Program
 
 	static string State(Component c)
 	{
-		var text = c as Text;
-		var button = c as Button;
-		var image = c as Image;
-		var animator = c as Animator;
-		var body = c as Rigidbody;
-		var behaviour = c as Behaviour;
-		var transform = c as Transform;
-		if (text != null)
+		if (c is Text text)
 			return " text=\"" + text.text + "\"";
-		if (button != null)
+		if (c is Button button)
 			return " interactable=" + button.interactable;
-		if (image != null)
+		if (c is Image image)
 			return " sprite=" + (image.sprite == null ? "none" : image.sprite.name);
-		if (animator != null)
+		if (c is Animator animator)
 			return string.Concat(animator.bools.Select(p => " " + p.Key + "=" + p.Value));
-		if (body != null && body.constraints != RigidbodyConstraints.None)
-			return " " + body.constraints;
-		if (behaviour != null && !behaviour.enabled)
-			return " " + c.GetType().Name + "=off";
-		if (transform == null)
+		if (c is Rigidbody body)
+			return body.constraints == RigidbodyConstraints.None ? "" : " " + body.constraints;
+		if (c is Behaviour behaviour)
+			return behaviour.enabled ? "" : " " + c.GetType().Name + "=off";
+		if (!(c is Transform transform))
 			return "";
 		var euler = transform.rotation.eulerAngles;
 		return (transform.position.magnitude < 0.005f ? "" : " position=" + transform.position)

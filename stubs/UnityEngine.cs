@@ -316,7 +316,7 @@ namespace UnityEngine
 	/// </summary>
 	public static class Engine
 	{
-		public class Routine
+		internal class Routine
 		{
 			public MonoBehaviour owner;
 			public IEnumerator body;
@@ -380,7 +380,6 @@ namespace UnityEngine
 				objects.Remove(o);
 			}
 			pendingDestroy.Clear();
-			routines.RemoveAll(r => r.owner.gameObject.destroyed);
 			keysDown.Clear();
 			keysUp.Clear();
 			if (pendingScene >= 0)
