@@ -90,6 +90,7 @@ public class MainMenu : MonoBehaviour {
         // Index 0 is the first bus, so only the next button is shown.
         NextPreviousBus[0].SetActive(false);
         NextPreviousBus[1].SetActive(true);
+        Buses[BusIndex].SetActive (false);
         Buses[0].SetActive (true);
         BusIndex = 0;
 		print ("Mode   " + PlayerPrefs.GetInt ("ModeSelected"));
@@ -103,7 +104,9 @@ public class MainMenu : MonoBehaviour {
         DifficultyLevelPanel.SetActive(true);
         NextPreviousBus[0].SetActive(false);
         NextPreviousBus[1].SetActive(true);
+        Buses[BusIndex].SetActive(false);
         Buses[0].SetActive(true);
+        BusIndex = 0;
         print("Mode   " + PlayerPrefs.GetInt("ModeSelected"));
     }
 
@@ -158,8 +161,12 @@ public class MainMenu : MonoBehaviour {
             VehicleSelectionPanel.SetActive(false);
             LevelSelectionPanel.SetActive(true);
         }
-        // The next visit to bus selection starts counting from the first bus.
+        // The next visit to bus selection starts from the first bus, shown with its arrows.
+        Buses[BusIndex].SetActive(false);
         BusIndex = 0;
+        Buses[BusIndex].SetActive(true);
+        NextPreviousBus[0].SetActive(false);
+        NextPreviousBus[1].SetActive(true);
         print("Bus Value" + PlayerPrefs.GetInt("BusSelected"));
     }
 

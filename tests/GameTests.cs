@@ -135,6 +135,21 @@ public class GameTests
 	}
 
 	[Fact]
+	public void EachVisitToBusSelectionStartsFromTheFirstBusAlone()
+	{
+		NewGame(ToMenu, "click OnPlay", "click FreeMode", "click NextVehicle", "click BackFromBusSelection", "click FreeMode");
+		AssertBus(1, false, true);
+		Do("click NextVehicle", "click BackFromBusSelection", "click Missions", "click Easy");
+		AssertBus(1, false, true);
+		Do("click NextVehicle", "click NextVehicle", "click SelectVehicl 0");
+		Assert.Equal(2, PlayerPrefs.GetInt("BusSelected"));
+		Do("click BackFromLevels");
+		AssertBus(1, false, true);
+		Do("click NextVehicle", "click SelectVehicl 0");
+		Assert.Equal(1, PlayerPrefs.GetInt("BusSelected"));
+	}
+
+	[Fact]
 	public void J4_LevelPanelUnlocksTheSavedLevelsAndLoadsTheChosenOne()
 	{
 		NewGame();
