@@ -164,7 +164,7 @@ public class MainMenu : MonoBehaviour {
         // The next visit to bus selection starts from the first bus, shown with its arrows.
         Buses[BusIndex].SetActive(false);
         BusIndex = 0;
-        Buses[BusIndex].SetActive(true);
+        Buses[0].SetActive(true);
         NextPreviousBus[0].SetActive(false);
         NextPreviousBus[1].SetActive(true);
         print("Bus Value" + PlayerPrefs.GetInt("BusSelected"));

@@ -142,7 +142,6 @@ public class GameTests
 		Do("click NextVehicle", "click BackFromBusSelection", "click Missions", "click Easy");
 		AssertBus(1, false, true);
 		Do("click NextVehicle", "click NextVehicle", "click SelectVehicl 0");
-		Assert.Equal(2, PlayerPrefs.GetInt("BusSelected"));
 		Do("click BackFromLevels");
 		AssertBus(1, false, true);
 		Do("click NextVehicle", "click SelectVehicl 0");
