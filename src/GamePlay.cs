@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class GamePlay : MonoBehaviour
 {
-    int i;
+    int stepsInPickupZone;
     public GameObject[] PickPassengerLocations;
     public GameObject[] DropPassengerLocations;
     public GameObject[] LevelPassengers;
@@ -24,7 +24,7 @@ public class GamePlay : MonoBehaviour
     public Text TotalCash;
     int Cash;
 
-    int j;
+    int blockerHits;
 
     void Start()
     {
@@ -603,15 +603,16 @@ public class GamePlay : MonoBehaviour
     }
 
     /// <summary>
-    /// Called on every physics step while the bus sits inside a trigger, so i counts physics steps
-    /// spent in the pickup zone rather than seconds. Boarding starts on the 101st step; at Unity's
-    /// default fixed timestep of 0.02 s that is about two seconds of waiting. i is never reset.
+    /// Called on every physics step while the bus sits inside a trigger, so stepsInPickupZone counts
+    /// physics steps spent in the pickup zone rather than seconds. Boarding starts on the 101st step;
+    /// at Unity's default fixed timestep of 0.02 s that is about two seconds of waiting.
+    /// stepsInPickupZone is never reset.
     /// </summary>
     void OnTriggerStay(Collider Other)
     {
         if (Other.gameObject.CompareTag("PickPassenger"))
         {
-            if (i > 100)
+            if (stepsInPickupZone > 100)
             {
 
                 // The car controller is disabled and the rigidbody position frozen so the bus
@@ -634,7 +635,7 @@ public class GamePlay : MonoBehaviour
                 StartCoroutine("PassengersSitOrNot");
                 
             }
-            i++;
+            stepsInPickupZone++;
         }
     }
 
@@ -692,17 +693,17 @@ public class GamePlay : MonoBehaviour
         print("Damage getting");
         if(other.gameObject.CompareTag("Blockers"))
         {
-            // j only grows, so damage never heals within a scene.
-            j = j + 1;
-            Debug.Log(j);
+            // blockerHits only grows, so damage never heals within a scene.
+            blockerHits = blockerHits + 1;
+            Debug.Log(blockerHits);
             print("Damage gettingh");
             DamageCollector();
         }
   }
 
     /// <summary>
-    /// Shows damage as a percentage of a per-difficulty crash budget, driven by j, the count of
-    /// Blockers hits. Easy steps 15% per hit and fails at 7 or more. Medium steps 20% and fails at
+    /// Shows damage as a percentage of a per-difficulty crash budget, driven by blockerHits, the
+    /// count of Blockers hits. Easy steps 15% per hit and fails at 7 or more. Medium steps 20% and fails at
     /// 5 or more. Hard steps 30% and fails at 3 or more. An unknown difficulty shows nothing.
     /// </summary>
     void DamageCollector()
@@ -711,41 +712,41 @@ public class GamePlay : MonoBehaviour
         if (PlayerPrefs.GetInt("DifficultyLevel") == 1)
         {
             print("Damage getting in function");
-            if (j == 0)
+            if (blockerHits == 0)
         {
                 print("Damage getting in condition");
                 DamageText.text = "Damage: 0%";
             }
 
-        if(j==1)
+        if(blockerHits==1)
         {
                 DamageText.text = "Damage: 15%";
             }
-        if (j == 2)
+        if (blockerHits == 2)
         {
                 DamageText.text = "Damage: 30%";
             }
-        // For j = 3 this shows 45%. For j of 4 to 6 the exact-match checks below overwrite it with
-        // the matching step, so the later checks must stay after this one.
-        if (j>=3)
+        // For blockerHits = 3 this shows 45%. For blockerHits of 4 to 6 the exact-match checks below
+        // overwrite it with the matching step, so the later checks must stay after this one.
+        if (blockerHits>=3)
         {
                 DamageText.text = "Damage: 45%";
             }
-        if (j == 4)
+        if (blockerHits == 4)
         {
                 DamageText.text = "Damage: 60%";
             }
-        if (j == 5)
+        if (blockerHits == 5)
             {
                 DamageText.text = "Damage: 75%";
             }
-        if (j == 6)
+        if (blockerHits == 6)
         {
                 DamageText.text = "Damage: 90%";
             }
         // The failure text replaces the 100% label straight away. The ad and fail panel are
-        // triggered again on every further hit, since j keeps growing.
-        if (j >= 7)
+        // triggered again on every further hit, since blockerHits keeps growing.
+        if (blockerHits >= 7)
         {
                 DamageText.text = "Damage: 100%";
             Time.timeScale = 0.00001f;
@@ -763,28 +764,28 @@ public class GamePlay : MonoBehaviour
 
         if (PlayerPrefs.GetInt("DifficultyLevel") == 2)
         {
-            if (j == 0)
+            if (blockerHits == 0)
             {
                 DamageText.text = "Damage: 0%";
             }
 
-            if (j == 1)
+            if (blockerHits == 1)
             {
                 DamageText.text = "Damage: 20%";
             }
-            if (j == 2)
+            if (blockerHits == 2)
             {
                 DamageText.text = "Damage: 40%";
             }
-            if (j >= 3)
+            if (blockerHits >= 3)
             {
                 DamageText.text = "Damage: 60%";
             }
-            if (j == 4)
+            if (blockerHits == 4)
             {
                 DamageText.text = "Damage: 80%";
             }
-            if (j >= 5)
+            if (blockerHits >= 5)
             {
                 DamageText.text = "Damage: 100%";
                 Time.timeScale = 0.00001f;
@@ -800,20 +801,20 @@ public class GamePlay : MonoBehaviour
 
         if (PlayerPrefs.GetInt("DifficultyLevel") == 3)
         {
-            if (j == 0)
+            if (blockerHits == 0)
             {
                 DamageText.text = "Damage: 0%";
             }
 
-            if (j == 1)
+            if (blockerHits == 1)
             {
                 DamageText.text = "Damage: 30%";
             }
-            if (j == 2)
+            if (blockerHits == 2)
             {
                 DamageText.text = "Damage: 60%";
             }
-            if (j >= 3)
+            if (blockerHits >= 3)
             {
                 DamageText.text = "Damage: 100%";
                 Time.timeScale = 0.00001f;

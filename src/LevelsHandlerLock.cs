@@ -6,16 +6,16 @@ public class LevelsHandlerLock : MonoBehaviour
 
     public Button[] LevelButtons;
     public GameObject[] LockImages;
-    int temp;
+    int unlockedLevels;
     void Start()
     {
-        temp = PlayerPrefs.GetInt("levelNum", 0);
+        unlockedLevels = PlayerPrefs.GetInt("levelNum", 0);
 
         // Unlocks the first "levelNum" entries; both arrays must hold at least that many or
         // indexing throws. A missing key gives 0, so nothing unlocks.
-        for (int i = 0; i < temp; i++)
+        for (int i = 0; i < unlockedLevels; i++)
         {
-            if (temp > i)
+            if (unlockedLevels > i)
             {
                 LockImages[i].SetActive(false);
                 LevelButtons[i].interactable = true;
