@@ -71,7 +71,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J1_LoadingScreenAsksForAnAdThenOpensTheMenuTenSecondsLater()
+	public void LoadingScreenAsksForAnAdThenOpensTheMenuTenSecondsLater()
 	{
 		Assert.Contains("large native ad shown", NewGame("wait 0.02"));
 		Do("wait 9.9");
@@ -81,7 +81,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J2_MenuOpensEachPanelInTurnAndBackButtonsReturn()
+	public void MenuOpensEachPanelInTurnAndBackButtonsReturn()
 	{
 		NewGame(ToMenu);
 		OnlyPanel("MainMenuPanel");
@@ -117,7 +117,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J3_BusSelectionShowsOneTurningBusAndSavesTheChoice()
+	public void BusSelectionShowsOneTurningBusAndSavesTheChoice()
 	{
 		NewGame(ToMenu, "click OnPlay", "click FreeMode");
 		AssertBus(1, false, true);
@@ -149,7 +149,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J4_LevelPanelUnlocksTheSavedLevelsAndLoadsTheChosenOne()
+	public void LevelPanelUnlocksTheSavedLevelsAndLoadsTheChosenOne()
 	{
 		NewGame();
 		PlayerPrefs.SetInt("levelNum", 3);
@@ -182,7 +182,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J5_SoundToggleMutesAndUnmutesAndIsRestoredAfterARestart()
+	public void SoundToggleMutesAndUnmutesAndIsRestoredAfterARestart()
 	{
 		NewGame(ToMenu, "click musicOnff");
 		AssertSound(-80, "SoundOff", 1);
@@ -194,7 +194,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J6_QuitDialogOpensAndClosesAndEscapeOrYesQuits()
+	public void QuitDialogOpensAndClosesAndEscapeOrYesQuits()
 	{
 		NewGame(ToMenu, "click OnExit");
 		OnlyPanel("QuitPanel");
@@ -208,7 +208,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J7_StoreLinksOpenTheGamesAndTheDevelopersPages()
+	public void StoreLinksOpenTheGamesAndTheDevelopersPages()
 	{
 		NewGame(ToMenu);
 		Assert.Contains("OpenURL https://play.google.com/store/apps/details?id=com.example.factroybus.transport&hl=en", Do("click OnRateUs"));
@@ -216,7 +216,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J8_FreeModeShowsTheChosenBusAndOneRandomPickupWithNoTimer()
+	public void FreeModeShowsTheChosenBusAndOneRandomPickupWithNoTimer()
 	{
 		NewGame(ToMenu, "click OnPlay", "click FreeMode", "click NextVehicle", "click SelectVehicl 0", "wait 2");
 		Assert.True(Shown("BusModel2"));
@@ -228,7 +228,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J8_MissionShowsTheLevelsPickupAndCountsDownFromItsTime()
+	public void MissionShowsTheLevelsPickupAndCountsDownFromItsTime()
 	{
 		Mission("Hards", 13);
 		Assert.True(Shown("BusModel1"));
@@ -255,7 +255,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J9_PassengerBoardsAfterTheBusWaitsInThePickupZoneAndSits()
+	public void PassengerBoardsAfterTheBusWaitsInThePickupZoneAndSits()
 	{
 		Mission("Easy", 1);
 		var car = Play.GetComponent<RCC_CarControllerV3>();
@@ -289,7 +289,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J10_DropOffCompletesTheLevelAndUnlocksTheNext()
+	public void DropOffCompletesTheLevelAndUnlocksTheNext()
 	{
 		Mission("Easy", 1);
 		Do("stay Bus PickPassenger 3");
@@ -314,7 +314,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J11_BlockerHitsRaiseDamageAndWaterFailsAtOnce()
+	public void BlockerHitsRaiseDamageAndWaterFailsAtOnce()
 	{
 		Mission("Easy", 1);
 		Do("hit Bus Blockers");
@@ -346,7 +346,7 @@ public class GameTests
 	}
 
 	[Fact]
-	public void J12_BackKeyShowsTheLoadedExitAdThenQuits()
+	public void BackKeyShowsTheLoadedExitAdThenQuits()
 	{
 		Mission("Easy", 1);
 		Assert.Contains("exit ad shown", Do("key Escape"));
