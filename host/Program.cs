@@ -98,7 +98,7 @@ public static class Program
 			Console.WriteLine(target == null ? "no active object " + name : "no active object tagged " + tag);
 			return;
 		}
-		object argument = message == "OnCollisionEnter" ? new Collision(other) : (object)other.GetComponent<Collider>();
+		object argument = message == "OnCollisionEnter" ? new Collision(other) : other.GetComponent<Collider>();
 		Run(seconds, () =>
 		{
 			if (!other.activeInHierarchy)
